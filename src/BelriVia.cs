@@ -319,7 +319,7 @@ namespace org.renlarex.waterbodyattributes
             // check if AOI layer exists
             if (!File.Exists(AOI))
             {
-                this.myLogger.LogError("GUI", "You must complete the AOI use case before you can run the Watershed Use Case.");
+                this.myLogger.LogError("GUI", "You must complete the AOI use case before you can run the Waterbody Attributes Use Case.");
                 return;
             }
 
@@ -474,9 +474,8 @@ namespace org.renlarex.waterbodyattributes
             {
                 if (this.EndUseCase == null)
                 {
-                    // The closing step is given the fixed name "Source_AOI", not this use case's
-                    // constructed name.
-                    this.EndUseCase = new frmEndUseCase(ProjectPath, "Source_AOI");
+                    // The closing step is given this use case's constructed name.
+                    this.EndUseCase = new frmEndUseCase(ProjectPath, this.cons_ProjName);
                     this.EndUseCase.addPrevListener(new MouseEventHandler(this.determineAndLoadPreviousForm));
                     this.EndUseCase.addNextListener(new MouseEventHandler(this.determineAndLoadNextForm));
                 }
