@@ -613,9 +613,9 @@ namespace org.renlarex.waterbodyattributes
                 currentForm = (Form)tmp.Parent;
             }
 
-            // A null sender comes from the menu click or from PrepareUseCase. It always starts the
-            // sequence at data download, whatever step was open before.
-            if (sender == null)
+            // A null sender comes from the menu click or from PrepareUseCase. Once a project has
+            // loaded, it starts the sequence at data download, whatever step was open before.
+            if (sender == null && this.spatial != null)
             {
                 this.showDataDownloadForm();
             }

@@ -96,7 +96,7 @@ namespace org.renlarex.waterbodyattributes.tests
         {
             Assert.Null(this.Open(aoi: false).Plugin.DataDownload);
             Assert.Contains("You must complete the AOI use case before you can run the Waterbody Attributes Use Case.", this.Log());
-            this.Open(connection: string.Empty);
+            Assert.Null(this.Open(connection: string.Empty).Plugin.DataDownload);
             Assert.Contains("ERROR: Failed to get information for database from XML file.", this.Log());
         }
 
