@@ -107,9 +107,9 @@ namespace org.renlarex.waterbodyattributes
         private const string WaterMenuString = "&WaterbodyAttributes";
 
         /// <summary>
-        /// The cons_ proj name.
+        /// The constructed use case name.
         /// </summary>
-        private string cons_ProjName;
+        private string constructedUCName;
 
         #endregion
 
@@ -388,10 +388,10 @@ namespace org.renlarex.waterbodyattributes
 
             // The code "19" is also passed to frmNonSpatial at 492. Both must match for the same
             // use case.
-            this.cons_ProjName = this.myDB.getConstructedUCName("19");
+            this.constructedUCName = this.myDB.getConstructedUCName("19");
             // The catalog marks this use case as started as soon as a project loads, before the
             // user opens any form.
-            XML.writeUseCaseTag(this._catalogPath, this.cons_ProjName, "status", "Started", true, this.myLogger);
+            XML.writeUseCaseTag(this._catalogPath, this.constructedUCName, "status", "Started", true, this.myLogger);
 
             // The spatial object is built last because it needs the database and the project path.
             // showWaterbodyAttributesForm depends on it being set.
@@ -475,7 +475,7 @@ namespace org.renlarex.waterbodyattributes
                 if (this.EndUseCase == null)
                 {
                     // The closing step is given this use case's constructed name.
-                    this.EndUseCase = new frmEndUseCase(ProjectPath, this.cons_ProjName);
+                    this.EndUseCase = new frmEndUseCase(ProjectPath, this.constructedUCName);
                     this.EndUseCase.addPrevListener(new MouseEventHandler(this.determineAndLoadPreviousForm));
                     this.EndUseCase.addNextListener(new MouseEventHandler(this.determineAndLoadNextForm));
                 }
