@@ -565,8 +565,7 @@ namespace org.renlarex.waterbodyattributes
             // other container makes this cast throw.
             if (sender is Button)
             {
-                var tmp = (Button)sender;
-                currentForm = (Form)tmp.Parent;
+                currentForm = (Form)((Button)sender).Parent;
             }
 
             // There is no step before data download, so nothing happens here.
@@ -609,8 +608,7 @@ namespace org.renlarex.waterbodyattributes
             // direct parent.
             if (sender is Button)
             {
-                var tmp = (Button)sender;
-                currentForm = (Form)tmp.Parent;
+                currentForm = (Form)((Button)sender).Parent;
             }
 
             // A null sender comes from the menu click or from PrepareUseCase. Once a project has
