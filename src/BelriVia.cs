@@ -386,8 +386,8 @@ namespace org.renlarex.waterbodyattributes
                 return;
             }
 
-            // The code "19" is also passed to frmNonSpatial at 492. Both must match for the same
-            // use case.
+            // The code "19" is also passed to frmNonSpatial in showNonSpatialForm. Both must match
+            // for the same use case.
             this.constructedUCName = this.myDB.getConstructedUCName("19");
             // The catalog marks this use case as started as soon as a project loads, before the
             // user opens any form.
@@ -418,8 +418,8 @@ namespace org.renlarex.waterbodyattributes
                         MyMapWinInstance, this.myLogger, defaultVector, defaultRaster);
                     this.DataDownload.addNextListener(new MouseEventHandler(this.determineAndLoadNextForm));
                     // Closing this form with its window button skips the remaining steps and opens
-                    // the closing step, because FormClosed is wired to goToEndOfUseCase. The step
-                    // forms at 469 and 495 are wired the same way.
+                    // the closing step, because FormClosed is wired to goToEndOfUseCase. The
+                    // waterbody attributes and non-spatial forms are wired the same way.
                     this.DataDownload.FormClosed += goToEndOfUseCase;
                     this.DataDownload.ProjectPath = ProjectPath;
                     this.DataDownload.UseCase = WaterMenuName;
